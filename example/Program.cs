@@ -21,6 +21,8 @@ namespace Example
             Console.WriteLine("GetAddressWidth: " + info.GetAddressWidth());
             Console.WriteLine("GetHardDiskID2: " + hardwareInfo.GetHardDiskID2(yymm));
             Console.WriteLine("硬盘软序列号2(\"C\"): " + hardwareInfo.硬盘软序列号2("C"));
+            Console.WriteLine("硬盘软序列号(\"D\"): " + hardwareInfo.硬盘软序列号("D"));
+            Console.WriteLine("C盘硬盘软序列号: " + hardwareInfo.C盘硬盘软序列号());
         }
     }
 }

@@ -518,7 +518,7 @@ namespace YYGetPcInfo
                         // the Replace at the return turns those spaces into zeros. For example,
                         // bytes 0x0A,0x1B,0x02,0x3C,0x4D,0x05 give " A1B 23C4D 5" and then
                         // "0A1B023C4D05".
-                        StrMacAddress = string.Format("{0,2:X}{1,2:X}{2,2:X}"
+                        StrMacAddress += string.Format("{0,2:X}{1,2:X}{2,2:X}"
                          + "{3,2:X}{4,2:X}{5,2:X}",
                         pStat.adapt.adapter_address[0],
                          pStat.adapt.adapter_address[1],

@@ -156,5 +156,27 @@ namespace YYGetPcInfo.Tests
             Assert.Equal("8A3F21C4", info.硬盘软序列号2("D"));
             Assert.ThrowsAny<Exception>(() => info.硬盘软序列号2("E"));
         }
+
+        [Fact]
+        public void 硬盘软序列号GivesTheVolumeSerialAsASignedNumber()
+        {
+            Assert.Equal("-1975574076", info.硬盘软序列号("D"));
+            Assert.Equal("0", info.硬盘软序列号("E"));
+        }
+
+        [Fact]
+        public void C盘硬盘软序列号GivesTheSerialOfC()
+        {
+            Assert.Equal("1276980799", info.C盘硬盘软序列号());
+        }
+
+        [Fact]
+        public void GetMacAddressJoinsEveryAdaptersAddress()
+        {
+            Assert.Equal("0A1B023C4D05:080027AABBCC", info.GetMacAddress(Key));
+
+            Describe("[Win32_NetworkAdapterConfiguration]\nIPEnabled=True");
+            Assert.Equal("", info.GetMacAddress(Key));
+        }
     }
 }
