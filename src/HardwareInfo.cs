@@ -111,14 +111,13 @@ namespace YYGetPcInfo
                 foreach (ManagementObject MO in MOC)
                 {
                     // Every IP-enabled adapter overwrites the previous one, so the last enabled
-                    // adapter wins. Only the first entry of each address array is used. A missing
-                    // array (for example, no default gateway) throws, and the catch then returns
-                    // "".
+                    // adapter wins. Only the first entry of each address array is used. An adapter
+                    // without a default gateway gives an empty gateway.
                     if (Convert.ToBoolean(MO["ipEnabled"]) == true)
                     {
                         IPStr = (((string[])(MO["IPAddress"]))[0]);
                         MaskStr = (((string[])(MO["IPSubnet"]))[0]);
-                        GatewayStr = (((string[])(MO["DefaultIPGateway"]))[0]);
+                        GatewayStr = MO["DefaultIPGateway"] == null ? "" : (((string[])(MO["DefaultIPGateway"]))[0]);
                     }
                 }
                 HostStr = IPStr + MaskStr + GatewayStr;

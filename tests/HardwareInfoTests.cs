@@ -114,7 +114,7 @@ namespace YYGetPcInfo.Tests
             Assert.Equal("198.51.100.20255.255.255.128198.51.100.1", info.GetHostStings(Key));
 
             Describe("[Win32_NetworkAdapterConfiguration]\nIPEnabled=True\nIPAddress={192.0.2.10}\nIPSubnet={255.255.255.0}");
-            Assert.Equal("", info.GetHostStings(Key));
+            Assert.Equal("192.0.2.10255.255.255.0", info.GetHostStings(Key));
         }
 
         [Fact]
