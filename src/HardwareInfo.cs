@@ -84,7 +84,6 @@ namespace YYGetPcInfo
         /// <returns></returns>
         public string GetHostStings(String yymm)
         {
-            Environment.GetFolderPath(Environment.SpecialFolder.System);
             // Each public getter that takes yymm returns "" unless it receives the fixed key word.
             // The comparison is exact and case-sensitive.
             if (yymm != "madeinobtarix")
@@ -211,7 +210,6 @@ namespace YYGetPcInfo
                 ArrayList al = new ArrayList();
                 ManagementObjectSearcher query = new ManagementObjectSearcher("SELECT * FROM Win32_DiskDrive");
                 ManagementObjectCollection queryCollection1 = query.Get();
-                int iii = queryCollection1.Count;
 
 
 
@@ -228,7 +226,6 @@ namespace YYGetPcInfo
                 query = new ManagementObjectSearcher("SELECT * FROM Win32_PhysicalMedia");
                 int i = 0;
                 queryCollection1 = query.Get();
-                iii = queryCollection1.Count;
                 foreach (ManagementObject mo in queryCollection1)
                 {
                     // Disks and physical media are paired by position only: the i-th
@@ -289,7 +286,6 @@ namespace YYGetPcInfo
         /// <returns></returns>
         public string GetHardDiskID2(String yymm)
         {
-            int i = 0;
             if (yymm != "madeinobtarix")
             {
                 return "";
@@ -302,17 +298,11 @@ namespace YYGetPcInfo
                 String str = null;
                 foreach (ManagementObject mo in query1.Get())
                 {
-
+                    if (mo["SerialNumber"] != null)
                     {
-
-                        i++;
-                        if (mo["SerialNumber"] != null)
-                        {
-                            str = mo["SerialNumber"].ToString().Trim();
-                            if (str != "")
-                                break;
-                        }
-
+                        str = mo["SerialNumber"].ToString().Trim();
+                        if (str != "")
+                            break;
                     }
                 }
                 // When no physical medium reports a non-empty serial, the first non-empty drive
@@ -343,7 +333,7 @@ namespace YYGetPcInfo
                 // Model may be null for a drive. This method has no catch, but the caller's try
                 // turns any failure into "".
                 HDid = (String)MObject.Properties["Model"].Value;
-                HDid = HDid.ToString().Trim();
+                HDid = HDid.Trim();
                 if (HDid != "")
                     break;
 
@@ -388,7 +378,7 @@ namespace YYGetPcInfo
             // The volume serial comes back as a signed 32-bit value, so serials with the high bit
             // set print as negative numbers. If the call fails, the serial stays 0 and "0" is
             // returned.
-            int i = GetVolumeInformation(盘符 + ":\\", volumnamebuffer, 256, ref serialnumber, MaxFileNameLength, filesysflag, filesysname, 256);
+            GetVolumeInformation(盘符 + ":\\", volumnamebuffer, 256, ref serialnumber, MaxFileNameLength, filesysflag, filesysname, 256);
             return serialnumber.ToString();
         }
 
@@ -419,7 +409,7 @@ namespace YYGetPcInfo
             string volumnamebuffer = null;
             string filesysname = null;
             // Same as 硬盘软序列号 with the drive fixed to C:.
-            int i = GetVolumeInformation("c:\\", volumnamebuffer, 256, ref serialnumber, MaxFileNameLength, filesysflag, filesysname, 256);
+            GetVolumeInformation("c:\\", volumnamebuffer, 256, ref serialnumber, MaxFileNameLength, filesysflag, filesysname, 256);
             return serialnumber.ToString();
         }
 
