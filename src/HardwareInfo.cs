@@ -112,11 +112,11 @@ namespace YYGetPcInfo
                     // Every IP-enabled adapter overwrites the previous one, so the last enabled
                     // adapter wins. Only the first entry of each address array is used. An adapter
                     // without a default gateway gives an empty gateway.
-                    if (Convert.ToBoolean(MO["ipEnabled"]) == true)
+                    if (Convert.ToBoolean(MO["ipEnabled"]))
                     {
-                        IPStr = (((string[])(MO["IPAddress"]))[0]);
-                        MaskStr = (((string[])(MO["IPSubnet"]))[0]);
-                        GatewayStr = MO["DefaultIPGateway"] == null ? "" : (((string[])(MO["DefaultIPGateway"]))[0]);
+                        IPStr = ((string[])MO["IPAddress"])[0];
+                        MaskStr = ((string[])MO["IPSubnet"])[0];
+                        GatewayStr = MO["DefaultIPGateway"] == null ? "" : ((string[])MO["DefaultIPGateway"])[0];
                     }
                 }
                 HostStr = IPStr + MaskStr + GatewayStr;
@@ -443,9 +443,9 @@ namespace YYGetPcInfo
                 Ncb.ncb_buffer = Marshal.AllocHGlobal(errorCode);
                 Ncb.ncb_length = (UInt16)errorCode;
 
-                // Netbios returns a char holding the NRC code. It is widened to Int32 so it can be
+                // Netbios returns a char holding the NRC code. It widens to Int32 so it can be
                 // compared with NRC_GOODRET.
-                retCode = (Int32)Win32API.Netbios(ref Ncb);
+                retCode = Win32API.Netbios(ref Ncb);
                 lanaEnum = (LANA_ENUM)
                  Marshal.PtrToStructure(Ncb.ncb_buffer,
                  typeof(LANA_ENUM));
@@ -466,7 +466,7 @@ namespace YYGetPcInfo
                     // reset fails, the whole result is "", even when earlier adapters succeeded.
                     Ncb.ncb_command = (Byte)NCBCONST.NCBRESET;
                     Ncb.ncb_lana_num = lanaEnum.lana[i];
-                    retCode = (Int32)Win32API.Netbios(ref Ncb);
+                    retCode = Win32API.Netbios(ref Ncb);
                     if (retCode !=
                      (Int32)NCBCONST.NRC_GOODRET)
                     {
@@ -490,7 +490,7 @@ namespace YYGetPcInfo
                     Ncb.ncb_buffer = Marshal.AllocHGlobal(errorCode);
                     Ncb.ncb_length = (UInt16)errorCode;
 
-                    retCode = (Int32)Win32API.Netbios(ref Ncb);
+                    retCode = Win32API.Netbios(ref Ncb);
                     pStat.adapt = (ADAPTER_STATUS)Marshal.PtrToStructure(
                      Ncb.ncb_buffer, typeof(ADAPTER_STATUS));
                     // The structure is copied out before the free, so pStat stays valid after the
