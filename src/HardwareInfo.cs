@@ -207,35 +207,35 @@ namespace YYGetPcInfo
             {
 
                 String HardDiskID = "";
-                ArrayList al = new ArrayList();
+                ArrayList hardDrives = new ArrayList();
                 ManagementObjectSearcher query = new ManagementObjectSearcher("SELECT * FROM Win32_DiskDrive");
-                ManagementObjectCollection queryCollection1 = query.Get();
+                ManagementObjectCollection queryCollection = query.Get();
 
 
 
-                foreach (ManagementObject mo in queryCollection1)
+                foreach (ManagementObject mo in queryCollection)
                 {
 
                     HardDrive hd = new HardDrive();
                     hd.Model = mo["Model"].ToString().Trim();
                     hd.Type = mo["InterfaceType"].ToString().Trim();
                     hd.hdName = mo["Name"].ToString().Trim();
-                    al.Add(hd);//加入列表
+                    hardDrives.Add(hd);//加入列表
                 }
 
                 query = new ManagementObjectSearcher("SELECT * FROM Win32_PhysicalMedia");
                 int i = 0;
-                queryCollection1 = query.Get();
-                foreach (ManagementObject mo in queryCollection1)
+                queryCollection = query.Get();
+                foreach (ManagementObject mo in queryCollection)
                 {
                     // Disks and physical media are paired by position only: the i-th
                     // Win32_PhysicalMedia row goes with the i-th Win32_DiskDrive row. Any extra
                     // media rows are ignored.
-                    if (i == al.Count)
+                    if (i == hardDrives.Count)
                     {
                         break;
                     }
-                    HardDrive hd = (HardDrive)al[i];//从列表取出
+                    HardDrive hd = (HardDrive)hardDrives[i];//从列表取出
                     hd.hdTag = mo["Tag"].ToString().Trim();
                     if (mo["SerialNumber"] == null)
                     {
@@ -252,7 +252,7 @@ namespace YYGetPcInfo
 
                 }
 
-                foreach (HardDrive hd in al)
+                foreach (HardDrive hd in hardDrives)
                 {
                     // Only IDE or SCSI drives with a serial other than "None" count, and the first
                     // match ends the search. If no drive qualifies, the result is "". A disk with
@@ -294,9 +294,9 @@ namespace YYGetPcInfo
             
             try
             {
-                ManagementObjectSearcher query1 = new ManagementObjectSearcher("SELECT * FROM Win32_PhysicalMedia");
+                ManagementObjectSearcher query = new ManagementObjectSearcher("SELECT * FROM Win32_PhysicalMedia");
                 String str = null;
-                foreach (ManagementObject mo in query1.Get())
+                foreach (ManagementObject mo in query.Get())
                 {
                     if (mo["SerialNumber"] != null)
                     {
@@ -430,7 +430,7 @@ namespace YYGetPcInfo
             String StrMacAddress = "";
             try
             {
-                Int32 errorCode;
+                Int32 bufferLength;
                 Int32 retCode;
                 NCB Ncb;
                 LANA_ENUM lanaEnum;
@@ -439,9 +439,9 @@ namespace YYGetPcInfo
                 Ncb = new NCB();
                 Ncb.ncb_command = (Byte)NCBCONST.NCBENUM;
 
-                errorCode = Marshal.SizeOf(typeof(LANA_ENUM));
-                Ncb.ncb_buffer = Marshal.AllocHGlobal(errorCode);
-                Ncb.ncb_length = (UInt16)errorCode;
+                bufferLength = Marshal.SizeOf(typeof(LANA_ENUM));
+                Ncb.ncb_buffer = Marshal.AllocHGlobal(bufferLength);
+                Ncb.ncb_length = (UInt16)bufferLength;
 
                 // Netbios returns a char holding the NRC code. It widens to Int32 so it can be
                 // compared with NRC_GOODRET.
@@ -484,11 +484,11 @@ namespace YYGetPcInfo
                     // The buffer must hold an ADAPTER_STATUS followed by NUM_NAMEBUF (30)
                     // NAME_BUFFER entries of 18 bytes each. That is the status struct size plus
                     // 540 bytes.
-                    errorCode = Marshal.SizeOf(typeof(ADAPTER_STATUS)) +
+                    bufferLength = Marshal.SizeOf(typeof(ADAPTER_STATUS)) +
                      (Marshal.SizeOf(typeof(NAME_BUFFER)) *
                      (Int32)NCBCONST.NUM_NAMEBUF);
-                    Ncb.ncb_buffer = Marshal.AllocHGlobal(errorCode);
-                    Ncb.ncb_length = (UInt16)errorCode;
+                    Ncb.ncb_buffer = Marshal.AllocHGlobal(bufferLength);
+                    Ncb.ncb_length = (UInt16)bufferLength;
 
                     retCode = Win32API.Netbios(ref Ncb);
                     pStat.adapt = (ADAPTER_STATUS)Marshal.PtrToStructure(
